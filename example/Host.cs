@@ -11,13 +11,17 @@ public class Host
 {
 	public readonly GameScene scene;
 
-	/// <summary>A new scene, with its PlayerPrefs in the given file, after its first frame.</summary>
+	/// <summary>
+	/// A new scene, with its PlayerPrefs in the given file, after its first frame. A resumed game
+	/// has parked the ball in the previous level's hole, so the host hands in that contact.
+	/// </summary>
 	public Host(string prefsPath)
 	{
 		PlayerLoop.Reset();
 		PlayerPrefs.path = prefsPath;
 		scene = GameScene.Build();
 		PlayerLoop.Frame();
+		if (scene.levelManager.panning) Land();
 	}
 
 	public void Wait(float seconds) => PlayerLoop.Run(seconds);
