@@ -263,10 +263,10 @@ public class LevelManager : MonoBehaviour
         else if (lN == 1543 || lN == 1544 || lN == 1545) { plantType = 2; }
         else if (lN > 1545) { plantType = Random.Range(0, 3); }
 
-        // These levels have hand-built layouts: the tutorial asteroids for 0 to 3, and lab
+        // These levels have hand-built layouts: the tutorial asteroids for 0 to 4, and lab
         // stations for the rest. Shards are only added to generated levels above 20, and never on
         // 1000.
-        if (lN == 0 || lN == 1 || lN == 2 || lN == 3 || lN == 107 || lN == 582 || lN == 1056 || lN == 1508 || lN == 1987)
+        if (lN == 0 || lN == 1 || lN == 2 || lN == 3 || lN == 4 || lN == 107 || lN == 582 || lN == 1056 || lN == 1508 || lN == 1987)
         {
             ManuallyGenerate(lN);
         }
