@@ -20,25 +20,42 @@ public class Host
 		PlayerLoop.Reset();
 		PlayerPrefs.path = prefsPath;
 		scene = GameScene.Build();
-		PlayerLoop.Frame();
-		if (scene.levelManager.panning) Land();
+		Frame();
 	}
 
-	public void Wait(float seconds) => PlayerLoop.Run(seconds);
+	/// <summary>
+	/// One frame. A ball that the game has put still at a hole's spawn point, parked on a resume or
+	/// respawned, lies against the hole's surface: the host hands in that contact.
+	/// </summary>
+	void Frame()
+	{
+		PlayerLoop.Frame();
+		Transform spawn = scene.flick.spawnPoint.transform;
+		var rb = scene.ball.GetComponent<Rigidbody2D>();
+		if (spawn.parent.GetComponent<Objective>() && rb.velocity == Vector2.zero && (scene.ball.transform.position - spawn.position).magnitude < 0.01f)
+		{
+			scene.ball.GetComponent<Collider2D>().touchingLayers |= 1 << GameScene.Physical;
+		}
+	}
+
+	public void Wait(float seconds)
+	{
+		for (int i = Mathf.Max(1, (int)Math.Round(seconds / Time.frameTime)); i > 0; i--) Frame();
+	}
 
 	/// <summary>Pressed at one screen pixel, moved to the other over a few frames, held there one frame, released.</summary>
 	public void Drag(float x0, float y0, float x1, float y1)
 	{
 		Input.PressMouse(new Vector3(x0, y0, 0f));
-		PlayerLoop.Frame();
+		Frame();
 		for (int i = 1; i <= 4; i++)
 		{
 			float t = i / 4f;
 			Input.MoveMouse(new Vector3(x0 + (x1 - x0) * t, y0 + (y1 - y0) * t, 0f));
-			PlayerLoop.Frame();
+			Frame();
 		}
 		Input.ReleaseMouse(new Vector3(x1, y1, 0f));
-		PlayerLoop.Frame();
+		Frame();
 	}
 
 	/// <summary>The ball reaches the nearest active object with the component; its trigger gets the ball's collider.</summary>
@@ -47,7 +64,7 @@ public class Host
 		Component target = Nearest(type);
 		scene.ball.transform.position = Centre(target);
 		target.SendMessage("OnTriggerEnter2D", scene.ball.GetComponent<Collider2D>());
-		PlayerLoop.Frame();
+		Frame();
 		return target;
 	}
 
@@ -61,7 +78,7 @@ public class Host
 		Vector2 normal = (at - (Vector2)Centre(target)).normalized;
 		if (normal == Vector2.zero) normal = Vector2.up;
 		scene.ball.SendMessage("OnCollisionEnter2D", new Collision2D(collider, -normal * speed, new[] { new ContactPoint2D(at, normal) }));
-		PlayerLoop.Frame();
+		Frame();
 		return target;
 	}
 
@@ -70,7 +87,7 @@ public class Host
 	{
 		scene.ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		scene.ball.GetComponent<Collider2D>().touchingLayers |= 1 << GameScene.Physical;
-		PlayerLoop.Frame();
+		Frame();
 	}
 
 	/// <summary>The Inspector: sets a public field of the first object with the component, then OnValidate and a repaint.</summary>
