@@ -248,7 +248,7 @@ public class GameScene
 		glitchObj.AddComponent<Animator>();
 		glitchObj.AddComponent<GlitchEffect>().glitchMat = glitchMat;
 
-		var destroyer = Make("Destroyer", root, -12f, 0f).AddComponent<Destroyer>();
+		var destroyer = Make("Destroyer", root, -10f, 0f).AddComponent<Destroyer>();
 		destroyer.fullScroll = fullScroll.transform;
 		destroyer.paraScroll = paraScroll.transform;
 

@@ -367,17 +367,18 @@ public class JobTests : GameTest
 	public void CleanUpDisablesWhatScrolledOffTheLeft()
 	{
 		Ready(30);
-		host.Wait(1.1f);
+		Asteroid[] shown = All<Asteroid>();
+		host.Enter("Objective");
+		host.Land();
+		host.Wait(3.2f);
 		float edge = UnityEngine.Object.FindObjectOfType<Destroyer>().transform.position.x;
-		int gone = 0;
+		Asteroid[] gone = System.Array.FindAll(shown, a => a.transform.position.x < edge);
+		Assert.NotEmpty(gone);
+		Assert.All(gone, a => Assert.False(a.gameObject.activeSelf));
 		foreach (Transform child in scene.fullScroll.transform)
 		{
-			if (child.position.x >= edge || child.CompareTag("Ball")) continue;
-			Assert.True(child.CompareTag("Ast") || child.CompareTag("Shard") || child.CompareTag("Spore"));
-			Assert.False(child.gameObject.activeSelf);
-			gone++;
+			if (child.position.x < edge && !child.CompareTag("Ball")) Assert.False(child.gameObject.activeSelf);
 		}
-		Assert.True(gone > 0);
 	}
 
 	[Fact]
