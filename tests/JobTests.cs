@@ -161,13 +161,15 @@ public class JobTests : GameTest
 	{
 		Ready(6);
 		var first = Build(40);
+		var built = new System.Collections.Generic.Dictionary<Asteroid, Vector3[]>();
+		foreach (var a in first)
+		{
+			built[a] = (Vector3[])a.vertices.Clone();
+			a.gameObject.SetActive(false);
+		}
 		var second = Build(40);
 		Assert.Equal(first.Length, second.Length);
-		for (int i = 0; i < first.Length; i++)
-		{
-			Near(first[i].transform.position, second[i].transform.position, 1e-4f);
-			Assert.Equal(first[i].vertices, second[i].vertices);
-		}
+		foreach (var a in second) Assert.Equal(built[a], a.vertices);
 		Asteroid goal = System.Array.Find(second, a => a.GetComponentInChildren<Objective>());
 		Assert.NotNull(goal.GetComponentInChildren<PushUpSegment>());
 		Assert.NotNull(goal.GetComponentInChildren<ObjectiveMarker>());
@@ -221,7 +223,9 @@ public class JobTests : GameTest
 		cloud.SendMessage("OnTriggerEnter2D", flick.GetComponent<Collider2D>());
 		Assert.True(flick.spores[0]);
 		Assert.Contains("[sound] EnteringPollen0", Out);
-		Assert.NotNull(Find<ParticleSystem>("SporeParticles(Clone)"));
+		ParticleSystem particles = Find<ParticleSystem>("SporeParticles(Clone)");
+		host.Wait(0.02f);
+		Assert.Equal(flick.transform.position.x - particles.transform.position.x, particles.forceOverLifetime.x.constant, 3);
 		host.Wait(2.1f);
 		Assert.False(cloud.gameObject.activeSelf);
 
