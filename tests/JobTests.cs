@@ -379,8 +379,9 @@ public class JobTests : GameTest
 		Asteroid[] gone = System.Array.FindAll(shown, a => a.transform.position.x < edge);
 		Assert.NotEmpty(gone);
 		Assert.All(gone, a => Assert.False(a.gameObject.activeSelf));
-		foreach (Transform child in scene.fullScroll.transform)
+		for (int i = 0; i < scene.fullScroll.transform.childCount; i++)
 		{
+			Transform child = scene.fullScroll.transform.GetChild(i);
 			if (child.position.x < edge && !child.CompareTag("Ball")) Assert.False(child.gameObject.activeSelf);
 		}
 	}

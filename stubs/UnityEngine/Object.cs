@@ -26,18 +26,18 @@ namespace UnityEngine
 		public virtual string name { get => objectName; set => objectName = value; }
 
 		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
+
+		/// <summary>A destroyed object equals null; two objects are equal only when they are the same.</summary>
 		public static bool operator ==(Object a, Object b)
 		{
-			bool aNull = !a, bNull = !b;
-			if (aNull || bNull) return aNull && bNull;
+			if (ReferenceEquals(a, null)) return !b;
+			if (ReferenceEquals(b, null)) return !a;
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object u ? this == u : (o == null && !this);
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name;
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, default, default);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
 			=> (T)Clone(original, parent, true, position, rotation);
@@ -143,7 +143,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true, null) { PlayerLoop.Activate(this); }
 
 		internal GameObject(string name, bool active, object unused)
@@ -247,7 +246,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
@@ -257,7 +255,7 @@ namespace UnityEngine
 		internal virtual void EngineAwake() { }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentTransform;
@@ -265,11 +263,7 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent
-		{
-			get => parentTransform;
-			set => SetParent(value, true);
-		}
+		public Transform parent => parentTransform;
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
@@ -294,7 +288,6 @@ namespace UnityEngine
 
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		/// <summary>A child by name, or a path of names joined by '/'; inactive children too.</summary>
 		public Transform Find(string path)
@@ -376,7 +369,5 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) => PlayerLoop.AddTimer(this, methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.AddTimer(this, methodName, time, repeatRate);
 		public void CancelInvoke(string methodName) => invokes.RemoveAll(t => t.method == methodName);
-		public void CancelInvoke() => invokes.Clear();
-		public static void print(object message) => Debug.Log(message);
 	}
 }

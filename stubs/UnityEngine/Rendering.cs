@@ -9,7 +9,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public RenderTexture targetTexture;
 		public int pixelWidth => Screen.width;
@@ -117,16 +116,13 @@ namespace UnityEngine
 		public void SetFloat(string key, float f) => values[key] = f;
 		public float GetFloat(string key) => Get<float>(key);
 		public void SetVector(string key, Vector4 v) => values[key] = v;
-		public Vector4 GetVector(string key) => Get<Vector4>(key);
 		public void SetTexture(string key, Texture t) => values[key] = t;
-		public Texture GetTexture(string key) => Get<Texture>(key);
 		public void SetTextureOffset(string key, Vector2 offset) => values[key + "_ST"] = offset;
 		public Vector2 GetTextureOffset(string key) => Get<Vector2>(key + "_ST");
 	}
 
 	public class Texture : Object
 	{
-		public int width, height;
 		public TextureWrapMode wrapMode;
 	}
 
@@ -134,7 +130,7 @@ namespace UnityEngine
 	{
 		public int antiAliasing = 1;
 		public bool released;
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+		public RenderTexture(int width, int height, int depth) { }
 		public void Release() { released = true; }
 	}
 
@@ -176,7 +172,6 @@ namespace UnityEngine
 			public MinMaxCurve(float constant) { constantMin = constantMax = constant; }
 			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
 			public float constant => constantMax;
-			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
 		}
 
 		public struct MainModule
@@ -208,15 +203,11 @@ namespace UnityEngine
 		public MainModule main => new MainModule(this);
 		public ForceOverLifetimeModule forceOverLifetime => new ForceOverLifetimeModule(this);
 		public ShapeModule shape => new ShapeModule(this);
-		public bool isPlaying => IsAlive();
-
 		public void Play()
 		{
 			playing = true;
 			startTime = Time.time;
 		}
-
-		public void Stop() { playing = false; }
 
 		/// <summary>Alive while playing and within its duration.</summary>
 		public bool IsAlive() => playing && Time.time - startTime < duration;
