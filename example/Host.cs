@@ -32,7 +32,7 @@ public class Host
 		PlayerLoop.Frame();
 		Transform spawn = scene.flick.spawnPoint.transform;
 		var rb = scene.ball.GetComponent<Rigidbody2D>();
-		if (spawn.parent.GetComponent<Objective>() && rb.velocity == Vector2.zero && (scene.ball.transform.position - spawn.position).magnitude < 0.01f)
+		if (spawn.parent && spawn.parent.GetComponent<Objective>() && rb.velocity == Vector2.zero && (scene.ball.transform.position - spawn.position).magnitude < 0.01f)
 		{
 			scene.ball.GetComponent<Collider2D>().touchingLayers |= 1 << GameScene.Physical;
 		}
