@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,8 +38,9 @@ public class RuleTests : GameTest
 		}
 		host.Wait(0.05f);
 		Plant plant = All<Plant>()[0];
-		Assert.InRange(plant.stemCount, 1, 5);
+		Assert.InRange(plant.stemCount, 1, 4);
 		Assert.Equal(plant.stemCount, plant.stemHeights.Count);
+		Assert.Equal(plant.stemHeights.Sum(), plant.transform.childCount);
 	}
 
 	[Fact]
@@ -228,7 +230,7 @@ public class RuleTests : GameTest
 		var plant = Object.Instantiate(lm.plantPrefab, scene.fullScroll.transform);
 		plant.GetComponent<Plant>().stemHeights.Add(2);
 		host.Wait(0.05f);
-		Assert.Equal(1, gm.gravables.FindAll(g => g.transform.parent == plant.transform).Count);
+		Assert.Single(gm.gravables.FindAll(g => g.transform.parent == plant.transform));
 		plant.transform.position = new Vector3(-13f, 0f, 0f);
 		host.Wait(1.05f);
 		Assert.True(plant == null);
