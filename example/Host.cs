@@ -11,10 +11,7 @@ public class Host
 {
 	public readonly GameScene scene;
 
-	/// <summary>
-	/// A new scene, with its PlayerPrefs in the given file, after its first frame. A resumed game
-	/// has parked the ball in the previous level's hole, so the host hands in that contact.
-	/// </summary>
+	/// <summary>A new scene, with its PlayerPrefs in the given file, after its first frame.</summary>
 	public Host(string prefsPath)
 	{
 		PlayerLoop.Reset();
