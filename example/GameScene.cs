@@ -39,7 +39,7 @@ public class GameScene
 		return ps;
 	}
 
-	T Sound<T>(GameObject audio, string name) where T : Component => Make(name, audio).AddComponent<T>();
+	AudioSource Sound(GameObject audio, string name) => Make(name, audio).AddComponent<AudioSource>();
 
 	/// <summary>Builds the scene inactive, then activates it as a scene load does: Awake and OnEnable for all.</summary>
 	public static GameScene Build() => new GameScene().Load();
@@ -116,26 +116,26 @@ public class GameScene
 		// Sounds
 		var audioObj = Make("Audio", root);
 		var audio = audioObj.AddComponent<AudioManager>();
-		audio.outOfBounds = Sound<AudioSource>(audioObj, "OutOfBounds");
-		audio.respawn = Sound<AudioSource>(audioObj, "Respawn");
-		audio.impact = Sound<AudioSource>(audioObj, "Impact");
-		audio.hole = Sound<AudioSource>(audioObj, "Hole");
-		audio.holeInOne = Sound<AudioSource>(audioObj, "HoleInOne");
-		audio.holeInZero = Sound<AudioSource>(audioObj, "HoleInZero");
-		audio.pushUp = Sound<AudioSource>(audioObj, "PushUp");
-		audio.iceSmash = Sound<AudioSource>(audioObj, "IceSmash");
-		audio.shot = Sound<AudioSource>(audioObj, "Shot");
-		audio.greenShot1 = Sound<AudioSource>(audioObj, "GreenShot1");
-		audio.greenShot2 = Sound<AudioSource>(audioObj, "GreenShot2");
-		audio.redShot = Sound<AudioSource>(audioObj, "RedShot");
-		audio.enteringPollen0 = Sound<AudioSource>(audioObj, "EnteringPollen0");
-		audio.enteringPollen1 = Sound<AudioSource>(audioObj, "EnteringPollen1");
-		audio.enteringPollen2 = Sound<AudioSource>(audioObj, "EnteringPollen2");
-		audio.poweringDown = Sound<AudioSource>(audioObj, "PoweringDown");
-		audio.computerC = Sound<AudioSource>(audioObj, "ComputerC");
-		audio.intro = Sound<AudioSource>(audioObj, "Intro");
-		audio.countdown = Sound<AudioSource>(audioObj, "Countdown");
-		audio.launch = Sound<AudioSource>(audioObj, "Launch");
+		audio.outOfBounds = Sound(audioObj, "OutOfBounds");
+		audio.respawn = Sound(audioObj, "Respawn");
+		audio.impact = Sound(audioObj, "Impact");
+		audio.hole = Sound(audioObj, "Hole");
+		audio.holeInOne = Sound(audioObj, "HoleInOne");
+		audio.holeInZero = Sound(audioObj, "HoleInZero");
+		audio.pushUp = Sound(audioObj, "PushUp");
+		audio.iceSmash = Sound(audioObj, "IceSmash");
+		audio.shot = Sound(audioObj, "Shot");
+		audio.greenShot1 = Sound(audioObj, "GreenShot1");
+		audio.greenShot2 = Sound(audioObj, "GreenShot2");
+		audio.redShot = Sound(audioObj, "RedShot");
+		audio.enteringPollen0 = Sound(audioObj, "EnteringPollen0");
+		audio.enteringPollen1 = Sound(audioObj, "EnteringPollen1");
+		audio.enteringPollen2 = Sound(audioObj, "EnteringPollen2");
+		audio.poweringDown = Sound(audioObj, "PoweringDown");
+		audio.computerC = Sound(audioObj, "ComputerC");
+		audio.intro = Sound(audioObj, "Intro");
+		audio.countdown = Sound(audioObj, "Countdown");
+		audio.launch = Sound(audioObj, "Launch");
 		audio.launchObject = Make("Rocket", root);
 		audio.launchObject.SetActive(false);
 		flick.AudioMan = audio;
