@@ -34,7 +34,7 @@ public class BallImpactParticles : MonoBehaviour
         // Layer 12 hits make only a sound, while layer 8 hits also spawn particles and glitches.
         if(collision.collider.gameObject.layer==12)
         {
-            AM.PlayImpact(collision.relativeVelocity.magnitude/heavyImpactThreshold);
+            AM.PlayImpactShip(collision.relativeVelocity.magnitude/heavyImpactThreshold);
             // The delay keeps the gravity spore flag set briefly after contact before clearing it.
             Invoke("RemoveGravitySpore", 0.15f);
         }

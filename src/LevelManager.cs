@@ -132,6 +132,7 @@ public class LevelManager : MonoBehaviour
             }
 
             AutoGenerate(currLevel);
+            thisLevelAPAR.Clear();
         }
     }
 

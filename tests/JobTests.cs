@@ -245,6 +245,12 @@ public class JobTests : GameTest
 		Assert.Contains("[sound] Impact", Out);
 		Assert.Equal("GlitchEffectMedium", UnityEngine.Object.FindObjectOfType<GlitchEffect>().GetComponent<Animator>().currentState);
 		Assert.NotNull(asteroid.transform.Find("Impact(Clone)"));
+		float Pitch() => UnityEngine.Object.FindObjectOfType<AudioManager>().impact.pitch;
+		Assert.InRange(Pitch(), 0.85f, 1.15f);
+
+		Ready(108);
+		host.Hit("ObjectiveMarker", 3f);
+		Assert.InRange(Pitch(), 1.65f, 1.95f);
 	}
 
 	[Fact]
@@ -395,7 +401,11 @@ public class JobTests : GameTest
 		Assert.Contains("gizmos: 8 lines, 13 spheres, 13 rays", Out);
 		host.Wait(0.02f);
 		Assert.All(before, a => Assert.True(a == null));
-		Assert.NotEmpty(All<Asteroid>());
+		int count = All<Asteroid>().Length;
+		Assert.NotEqual(0, count);
+		host.Set("LevelManager", "currLevel", "40");
+		host.Wait(0.02f);
+		Assert.Equal(count, All<Asteroid>().Length);
 		var grid = UnityEngine.Object.FindObjectOfType<Grid>();
 		Assert.Equal(13, grid.GetComponent<MeshFilter>().mesh.vertices.Length);
 		Assert.Equal(6, grid.GetComponent<PolygonCollider2D>().GetPath(0).Length);
