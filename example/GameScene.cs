@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The engine's part of loading the game: every object, component and prefab that the scripts look
-/// up, find by tag or name in a field, wired as the Inspector would wire them. Placeholder art only.
+/// up, find by tag or name in a field, wired as the Inspector would wire them. Placeholder art and
+/// story lines only.
 /// </summary>
 public class GameScene
 {
@@ -202,7 +203,6 @@ public class GameScene
 		// Shards and spores
 		var shardPrefab = Make("Shard", prefabs, 0f, 0f, "Shard");
 		shardPrefab.AddComponent<Shard>().shardParticle = shardBurst;
-		shardPrefab.GetComponent<PolygonCollider2D>().isTrigger = true;
 		var shardMan = Make("ShardManager", root).AddComponent<ShardManager>();
 		shardMan.shardPool = Pool(shardMan.gameObject, "ShardPool", shardPrefab, 10);
 		shardMan.shardParent = fullScroll.transform;
@@ -219,7 +219,6 @@ public class GameScene
 			cloud.sporeParticle = sporeParticles;
 			var circle = sporePrefab.GetComponent<CircleCollider2D>();
 			circle.radius = 0.6f;
-			circle.isTrigger = true;
 			sporeMan.sporePools[type] = Pool(sporeMan.gameObject, "SporePool" + type, sporePrefab, 3);
 		}
 
@@ -258,26 +257,26 @@ public class GameScene
 		var panel = story.AddComponent<TapPanelControl>();
 		panel.panelAnim = Make("Panel", story).AddComponent<Animator>();
 		flowchart.blocks.Add(new Block("Level1",
-			new Say("Systems rebooting. Can you hear me?"),
-			new Say("The crash threw you clear of the ship."),
-			new Say("Flick toward the hole to move on."),
-			new Say("Each hole takes you one step closer.")));
+			new Say("Level1, line 1"),
+			new Say("Level1, line 2"),
+			new Say("Level1, line 3"),
+			new Say("Level1, line 4")));
 		foreach (int level in new[] { 5, 108, 583, 1001, 1057, 1509 })
 		{
 			flowchart.blocks.Add(new Block("Level" + level,
-				new Say("Power is failing again."),
-				new Say("Hold still while the cells recharge."),
-				new Say("Lights out in three, two, one."),
+				new Say("Level" + level + ", line 1"),
+				new Say("Level" + level + ", line 2"),
+				new Say("Level" + level + ", line 3"),
 				new CallMethod(events.gameObject, "LightsOut"),
-				new Say("Time passes. The cells are full."),
+				new Say("Level" + level + ", line 4"),
 				new CallMethod(events.gameObject, "WakeUpWithSound")));
 		}
 		flowchart.blocks.Add(new Block("Level1988",
-			new Say("This is the last station."),
-			new Say("The rocket is fuelled and waiting."),
-			new Say("Starting the countdown."),
+			new Say("Level1988, line 1"),
+			new Say("Level1988, line 2"),
+			new Say("Level1988, line 3"),
 			new CallMethod(audioObj, "PlayEnding"),
-			new Say("Ten seconds to launch. Hold on."),
+			new Say("Level1988, line 4"),
 			new CallMethod(audioObj, "Launch")));
 
 		var clouds = Make("Clouds", root).AddComponent<CloudScroll>();
@@ -290,13 +289,12 @@ public class GameScene
 
 		// Editor tools and the older parts no manager creates
 		Make("Grid", root, 30f, 0f).AddComponent<Grid>();
-		var oldCloud = Make("OldSporeCloud", root, 0f, -30f).AddComponent<SporeCloudOld>();
+		var oldCloud = Make("OldSporeCloud", root, 2f, 3f).AddComponent<SporeCloudOld>();
 		oldCloud.sporeType = 2;
 		oldCloud.shrinkCurve = Line(1f, 0f);
 		oldCloud.sporeParticle = sporeParticles;
 		oldCloud.GetComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(0.5f, -0.5f, 0f), new Vector3(0f, 0.5f, 0f) }, triangles = new[] { 0, 1, 2 } };
 		oldCloud.GetComponent<PolygonCollider2D>().SetPath(0, Box(0f, 0f, 1f, 1f));
-		oldCloud.GetComponent<PolygonCollider2D>().isTrigger = true;
 		Make("TextParser", root).AddComponent<TextParser>();
 
 		// The level manager comes last, so the ball, planets and managers have started before it.
@@ -337,7 +335,6 @@ public class GameScene
 		var obj = objective.AddComponent<Objective>();
 		obj.pU = pushUp;
 		var col = objective.AddComponent<PolygonCollider2D>();
-		col.isTrigger = true;
 		col.SetPath(0, trigger);
 		var spawn = Make("SpawnPoint", objective, holeX, holeY);
 		Make("ScrollCatcher", objective, holeX, holeY, "ScrollCatcher");

@@ -48,6 +48,14 @@ public abstract class GameTest : IDisposable
 
 	protected static T[] All<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
 
+	/// <summary>The active objects with the component that the action adds, as what LoadLevel builds.</summary>
+	protected static T[] Built<T>(Action build) where T : Component
+	{
+		var before = new System.Collections.Generic.List<T>(All<T>());
+		build();
+		return Array.FindAll(All<T>(), c => !before.Contains(c));
+	}
+
 	protected static T Find<T>(string name) where T : Component => Array.Find(All<T>(), c => c.name == name);
 
 	protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)

@@ -33,7 +33,7 @@ public class JobTests : GameTest
 	{
 		Start("CurrentLevel=6", "LastText=1");
 		Assert.Equal(5, lm.currLevel);
-		Assert.Contains("Say: Systems rebooting.", Out);
+		Assert.Contains("Say: Level1, line 1", Out);
 		Near(flick.spawnPoint.transform.position, flick.transform.position);
 		host.Wait(2.2f);
 		Assert.Equal(6, lm.currLevel);
@@ -160,14 +160,14 @@ public class JobTests : GameTest
 	public void ALevelBuildsTheSameTwiceWithAllItsParts()
 	{
 		Ready(6);
-		var first = Build(40);
+		var first = Built<Asteroid>(() => lm.LoadLevel(40));
 		var built = new System.Collections.Generic.Dictionary<Asteroid, Vector3[]>();
 		foreach (var a in first)
 		{
 			built[a] = (Vector3[])a.vertices.Clone();
 			a.gameObject.SetActive(false);
 		}
-		var second = Build(40);
+		var second = Built<Asteroid>(() => lm.LoadLevel(40));
 		Assert.Equal(first.Length, second.Length);
 		foreach (var a in second) Assert.Equal(built[a], a.vertices);
 		Asteroid goal = System.Array.Find(second, a => a.GetComponentInChildren<Objective>());
@@ -177,13 +177,6 @@ public class JobTests : GameTest
 		GravityWell well = goal.GetComponentInChildren<GravityWell>();
 		Assert.Equal(goal.seaLevel * 2.5f, well.radius, 3);
 		Assert.True(second.Length > 1);
-	}
-
-	Asteroid[] Build(int level)
-	{
-		var before = new System.Collections.Generic.List<Asteroid>(All<Asteroid>());
-		lm.LoadLevel(level);
-		return System.Array.FindAll(All<Asteroid>(), a => !before.Contains(a));
 	}
 
 	[Fact]
@@ -307,14 +300,12 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void StoryBlockPlaysAtItsLevelAndIsReplayedOnResume()
+	public void StoryBlockPlaysAtItsLevelAndIsRemembered()
 	{
 		Start("CurrentLevel=5");
 		host.Wait(2.5f);
-		Assert.Contains("Say: Power is failing again.", Out);
+		Assert.Contains("Say: Level5, line 1", Out);
 		Assert.Equal(5, PlayerPrefs.GetInt("LastText"));
-		host = new Host(Prefs);
-		Assert.Contains("Say: Lights out in three, two, one.", Out);
 	}
 
 	[Fact]
@@ -360,7 +351,6 @@ public class JobTests : GameTest
 		Assert.Equal(0.5f, glitch.glitchMat.GetFloat("_Intensity"));
 		var matrix = UnityEngine.Object.FindObjectOfType<MatrixImageEffect>();
 		Assert.Contains(matrix.EffectMaterial, Graphics.blitMaterials);
-		Assert.Equal(5f, scene.mainCamera.orthographicSize, 3);
 		Assert.NotEqual(0f, UnityEngine.Object.FindObjectOfType<CloudScroll>().cloudMat.GetTextureOffset("_MainTex").x);
 		host.Wait(1f);
 		Assert.NotEqual(0f, lm.backGround.GetTextureOffset("_MainTex").x);

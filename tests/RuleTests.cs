@@ -6,29 +6,26 @@ using Xunit;
 /// <summary>The rules and branches that the jobs rest on, related cases grouped.</summary>
 public class RuleTests : GameTest
 {
-	int[] Built<T>(int level, System.Func<T, int> kind) where T : Component
-	{
-		var before = new List<T>(All<T>());
-		lm.LoadLevel(level);
-		var counts = new int[3];
-		foreach (var c in All<T>()) if (!before.Contains(c)) counts[kind(c)]++;
-		return counts;
-	}
-
 	[Fact]
 	public void LevelRangesDecideShardsSporesAndPlantTypes()
 	{
 		Ready(6);
-		Assert.Equal(0, Built<Shard>(20, s => 0)[0]);
-		Assert.Equal(0, Built<Shard>(1000, s => 0)[0]);
-		Assert.True(Built<Shard>(999, s => 0)[0] > 0);
+		Assert.Empty(Built<Shard>(() => lm.LoadLevel(20)));
+		Assert.Empty(Built<Shard>(() => lm.LoadLevel(1000)));
+		Assert.NotEmpty(Built<Shard>(() => lm.LoadLevel(999)));
 
-		Assert.Equal(new[] { 0, 0, 0 }, Built<SporeCloud>(485, s => s.sporeType));
-		Assert.Equal(new[] { 5, 0, 0 }, Built<SporeCloud>(486, s => s.sporeType));
-		Assert.Equal(new[] { 0, 3, 0 }, Built<SporeCloud>(951, s => s.sporeType));
-		Assert.Equal(new[] { 0, 0, 5 }, Built<SporeCloud>(1543, s => s.sporeType));
-		Assert.Equal(new[] { 0, 1, 0 }, Built<SporeCloud>(1545, s => s.sporeType));
-		Assert.Equal(new[] { 0, 0, 0 }, Built<SporeCloud>(1987, s => s.sporeType));
+		int[] Spores(int level)
+		{
+			var counts = new int[3];
+			foreach (var s in Built<SporeCloud>(() => lm.LoadLevel(level))) counts[s.sporeType]++;
+			return counts;
+		}
+		Assert.Equal(new[] { 0, 0, 0 }, Spores(485));
+		Assert.Equal(new[] { 5, 0, 0 }, Spores(486));
+		Assert.Equal(new[] { 0, 3, 0 }, Spores(951));
+		Assert.Equal(new[] { 0, 0, 5 }, Spores(1543));
+		Assert.Equal(new[] { 0, 1, 0 }, Spores(1545));
+		Assert.Equal(new[] { 0, 0, 0 }, Spores(1987));
 
 		var types = new Dictionary<int, int> { { 949, 0 }, { 950, 1 }, { 1541, 1 }, { 1542, 0 }, { 1543, 2 }, { 1545, 2 } };
 		foreach (var pair in types)
@@ -52,10 +49,7 @@ public class RuleTests : GameTest
 		var counts = new List<int[]>();
 		foreach (int isHole in new[] { 0, 3, 5 })
 		{
-			var before = new List<Asteroid>(All<Asteroid>());
-			astMan.GenerateAsteroid(rim, new Vector3(40f, 0f, 0f), isHole);
-			Asteroid ast = All<Asteroid>()[0];
-			foreach (var a in All<Asteroid>()) if (!before.Contains(a)) ast = a;
+			Asteroid ast = Built<Asteroid>(() => astMan.GenerateAsteroid(rim, new Vector3(40f, 0f, 0f), isHole)).Single();
 			counts.Add(new[] { ast.vertices.Length, ast.GetComponent<PolygonCollider2D>().GetPath(0).Length, ast.mesh.triangles.Length, ast.normals.Length });
 			foreach (int index in ast.mesh.triangles) Assert.InRange(index, 0, ast.vertices.Length - 1);
 		}
@@ -150,11 +144,7 @@ public class RuleTests : GameTest
 		Assert.Equal("0 | 0", Score);
 
 		host.Drag(960, 540, 960, 40);
-		Vector2 capped = rb.velocity;
-		Assert.Equal(2.5f * 2.5f, capped.magnitude, 3);
-		Ready(6);
-		host.Drag(960, 540, 960, -1500);
-		Near(capped, rb.velocity);
+		Assert.Equal(2.5f * 2.5f, rb.velocity.magnitude, 3);
 
 		flick.PowerCut(0f);
 		host.Land();

@@ -4,10 +4,10 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public enum ForceMode2D { Impulse = 1 }
 
 	[Flags]
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+	public enum RigidbodyConstraints2D { None = 0, FreezePosition = 3 }
 
 	public class Rigidbody2D : Component
 	{
@@ -17,12 +17,12 @@ namespace UnityEngine
 		public RigidbodyConstraints2D constraints;
 		public bool freezeRotation;
 
-		/// <summary>A body held against a surface is not moved by forces.</summary>
-		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+		/// <summary>A body held against a surface is not moved by impulses.</summary>
+		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
 			Collider2D col = GetComponent<Collider2D>();
 			if (col != null && col.touchingLayers != 0) return;
-			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+			velocity += force / mass;
 		}
 
 		/// <summary>One fixed step: a moving body leaves the surface it touched.</summary>
@@ -38,7 +38,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
 		/// <summary>Host setting: the layers this collider is in contact with, as a bit mask.</summary>
 		public int touchingLayers;
 		public bool IsTouchingLayers(int layerMask = -1) => (touchingLayers & layerMask) != 0;

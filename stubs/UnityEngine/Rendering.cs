@@ -129,9 +129,8 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public int antiAliasing = 1;
-		public bool released;
 		public RenderTexture(int width, int height, int depth) { }
-		public void Release() { released = true; }
+		public void Release() { }
 	}
 
 	public static class Graphics
@@ -168,9 +167,9 @@ namespace UnityEngine
 
 		public struct MinMaxCurve
 		{
-			public float constantMin, constantMax;
-			public MinMaxCurve(float constant) { constantMin = constantMax = constant; }
-			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+			public float constantMax;
+			public MinMaxCurve(float constant) { constantMax = constant; }
+			public MinMaxCurve(float min, float max) { constantMax = max; }
 			public float constant => constantMax;
 		}
 
