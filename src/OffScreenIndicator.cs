@@ -36,6 +36,7 @@ public class OffScreenIndicator : MonoBehaviour
             // arrow at x 0.97.
             indPos.x = Mathf.Clamp(VCPos.x, buffer, 1f - buffer);
             indPos.y = Mathf.Clamp(VCPos.y, buffer, 1f - buffer);
+            indPos.z = VCPos.z;
 
             Indicator.transform.position = targetCamera.ViewportToWorldPoint(indPos);
 

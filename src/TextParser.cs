@@ -54,9 +54,9 @@ public class TextParser : MonoBehaviour {
 		try
 		{
 			string line;
-			StreamReader theReader = new StreamReader(dialogueInPath, Encoding.Default);
+			using StreamReader theReader = new StreamReader(dialogueInPath, Encoding.Default);
 			// Appends to the output file, so running this again adds another copy.
-			StreamWriter theWriter = new StreamWriter(dialogueOutPath, true);
+			using StreamWriter theWriter = new StreamWriter(dialogueOutPath, true);
 			theWriter.AutoFlush = true;
 
 			Debug.Log ("reader " + theReader);
@@ -97,7 +97,7 @@ public class TextParser : MonoBehaviour {
 						// are skipped.
 						if (speaker.Length >= 1) {						
 							// Estimated wrapped rows; 60 characters at 52 per row gives 2.
-							int lines = disAll.Length / simpleLineLength + 1;
+							int lines = (disAll.Length - 1) / simpleLineLength + 1;
 							if (lines > 5) {
 								Debug.Log ("line is too long! " + disAll);
 								Debug.Break ();

@@ -336,6 +336,7 @@ public class JobTests : GameTest
 		Assert.Equal(new[] { " ", "Lvl1", " ",
 			"{color=#00ffffff}Hello{/color}{w=2}", " ",
 			"{s=60000}{wp=0}{color=#00ffffff}Hello{/color}{/s}{/wp}", "{color=#ffff00ff}World{/color}{w=2}", " " }, File.ReadAllLines(output));
+		File.Open(output, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 	}
 
 	[Fact]
@@ -361,6 +362,7 @@ public class JobTests : GameTest
 		host.Wait(0.02f);
 		Assert.True(arrow.Indicator.activeSelf);
 		Assert.Equal(0.97f, scene.mainCamera.WorldToViewportPoint(arrow.Indicator.transform.position).x, 3);
+		Assert.Equal(flick.transform.position.z, arrow.Indicator.transform.position.z);
 	}
 
 	[Fact]
