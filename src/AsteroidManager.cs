@@ -75,6 +75,7 @@ public class AsteroidManager : MonoBehaviour {
 		Asteroid ast = astObj.GetComponent<Asteroid>();
 		ast.transform.position = position;
 		astObj.SetActive(true);
+		Destroy(ast.GetComponent<MeshFilter>().mesh);
 		ast.mesh = new Mesh();
 		ast.mesh.Clear();
 		ast.GetComponent<MeshFilter>().mesh = ast.mesh;
@@ -498,6 +499,7 @@ public class AsteroidManager : MonoBehaviour {
 		GameObject pushUpObj = ast.GetComponentInChildren<PushUpSegment>(true).gameObject;
 		pushUpObj.transform.localPosition = Vector3.zero;
 		pushUpObj.SetActive(true);
+		Destroy(pushUpObj.GetComponent<MeshFilter>().mesh);
 		Mesh mesh = new Mesh();
 		mesh.Clear();
 		pushUpObj.GetComponent<MeshFilter>().mesh = mesh;

@@ -46,9 +46,8 @@ public class Plant : MonoBehaviour {
                     newStem.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePosition;
                     newStem.GetComponent<Rigidbody2D>().freezeRotation = true;
 
-                    // (stemCount - 1) / 2 is integer division, so with 4 stems the offset is 1 and
-                    // stems sit at -0.5, 0, 0.5, 1, not centred.
-                    newStem.transform.localPosition = new Vector3(stemSpacing * (i - (stemCount - 1) / 2), 0, 0.01f - 0.001f * j);
+                    // Stems are centred on the plant: with 4 stems they sit at -0.75, -0.25, 0.25, 0.75.
+                    newStem.transform.localPosition = new Vector3(stemSpacing * (i - (stemCount - 1) / 2f), 0, 0.01f - 0.001f * j);
                     newStem.transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
                     newStem.GetComponent<HingeJoint2D>().enabled = false;
 
@@ -64,7 +63,7 @@ public class Plant : MonoBehaviour {
                     }
 
                 newStem.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
-                    newStem.transform.localPosition = new Vector3(stemSpacing * (i - (stemCount - 1) / 2), stemSpacing * j, 0.01f - 0.001f * j);
+                    newStem.transform.localPosition = new Vector3(stemSpacing * (i - (stemCount - 1) / 2f), stemSpacing * j, 0.01f - 0.001f * j);
                     newStem.transform.rotation = transform.rotation;
                     // currStem starts as the plant itself, so this only happens on the first
                     // segment, which takes the other branch.
@@ -106,15 +105,14 @@ public class Plant : MonoBehaviour {
         verts[6] = new Vector3(0f, 0.3f, -0.75f) * size;
         verts[7] = new Vector3(0f, -0.3f, -0.75f) * size;
 
-        float maxZ = 0.3f * size;
-        float minZ = -0.3f * size;
+        float maxX = 0.4f * size;
+        float minX = -0.4f * size;
         float maxY = 0.5f * size;
         float minY = -0.5f * size;
 
         for (int i = 0; i < verts.Length; i++)
         {
-            // The x range uses the z bounds of -0.3 to 0.3, so x = 0.4 maps to u of about 1.17.
-            uvs[i] = new Vector2((verts[i].x - minZ) / (maxZ - minZ), (verts[i].y - minY) / (maxY - minY));
+            uvs[i] = new Vector2((verts[i].x - minX) / (maxX - minX), (verts[i].y - minY) / (maxY - minY));
             tans[i] = tangent;
         }
 

@@ -381,6 +381,7 @@ public class PlayerFlickable : MonoBehaviour
 
 	void RespawnBall()
 	{
+		OutOfBoundsEnd();
 		glitchEffect.RespawnT();
 		spores[0] = spores[1] = spores[2] = false;
 		isResting = true;

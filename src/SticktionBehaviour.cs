@@ -45,11 +45,11 @@ public class SticktionBehaviour : MonoBehaviour
 				}
 				wasStill = true;
 			} else if (rB.velocity.magnitude >= threshold || isTouching == false) {
-				// The "moving" branch acts only if the ball was resting; a ball that never rested
-				// keeps wasStill from its last still step.
+				// A moving step breaks the run of still steps; the rest is undone only if the ball
+				// was resting.
+				wasStill = false;
 				if (flicking.isResting == true) {
 					Debug.Log ("Is moving by " + rB.velocity.magnitude);
-					wasStill = false;
 					rB.gravityScale = gravityScale;
 					flicking.isResting = false;
 					flicking.SetColourInAir ();

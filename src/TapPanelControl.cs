@@ -61,8 +61,8 @@ public class TapPanelControl : MonoBehaviour
 	{
 		panelAnim.SetBool ("Small", !panelAnim.GetBool ("Small"));
 		GetComponent<Fungus.Flowchart> ().SetBooleanVariable ("InteractedWithPanelRecently", true);
-		// Each tap adds another timer, so an earlier tap's timer can clear the flag before the
-		// latest tap's cooldown runs out.
+		// A new tap restarts the timer, so the flag stays set for coolDownTime after the last tap.
+		CancelInvoke ("InteractionCoolDown");
 		Invoke ("InteractionCoolDown", coolDownTime);
 	}
 

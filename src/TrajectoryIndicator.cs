@@ -17,7 +17,7 @@ public class TrajectoryIndicator : MonoBehaviour
 	{
 		// Starts the crosses far away at (50,50,50) until real positions are set.
 		positions [0] = positions [1] = positions [2] = Vector3.one * 50;
-		InvokeRepeating ("Noise", 0, 1f);
+		InvokeRepeating ("Noise", 0, 1f / noiseFreq);
 	}
 
 	// Update is called once per frame
