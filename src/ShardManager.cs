@@ -29,6 +29,7 @@ public class ShardManager : MonoBehaviour
 		shard.transform.eulerAngles = new Vector3 (0, 0, rotation);
 		shard.GetComponent<Shard> ().sizeMultiplier = sizeMultiplier;
 
+		Destroy (shard.GetComponent<MeshFilter> ().mesh);
 		Mesh mesh = new Mesh ();
 		shard.GetComponent<MeshFilter> ().mesh = mesh;
 		mesh.name = "Procedural Shard";
