@@ -365,14 +365,14 @@ public class AsteroidManager : MonoBehaviour {
 		Vector2 r = outerVertRight;
 		Vector2 m = (l + r)/2.0f;
 
-		Vector2 innerNormal = ((Vector2)(r - l)).normalized; 
+		Vector2 innerNormal = (r - l).normalized; 
 		// This turns the chord direction 90° clockwise. It points into the asteroid only when the
 		// rim runs counter-clockwise.
 		Vector2 depthDir = new Vector2(innerNormal.y, -innerNormal.x);
 
 		//these are not normal, since the inner portion of the hole is a tangent-esque function where the y value is constant.
-		Vector2 leftRadDir = ((Vector2)(centerOfAsteroid - l)).normalized;
-		Vector2 rightRadDir = ((Vector2)(centerOfAsteroid - r)).normalized;
+		Vector2 leftRadDir = (centerOfAsteroid - l).normalized;
+		Vector2 rightRadDir = (centerOfAsteroid - r).normalized;
 
 		// b is the distance from the origin to the chord midpoint. It is used below to normalise
 		// the depth projection.
@@ -443,7 +443,7 @@ public class AsteroidManager : MonoBehaviour {
 		 * 2.) Set objective's collider points to these adjusted hole verts.
 		 * 3.) Set spawnPoint's position to the middle of holeVerts[0] and holeVerts[4].
 		 */
-		Vector2 normal = (Vector2)(holeVerts[1] - holeVerts[0]) ;normal.Normalize();
+		Vector2 normal = holeVerts[1] - holeVerts[0] ;normal.Normalize();
 		Vector2[] objPts = new Vector2[holeVerts.Length];
 
 		for (int i = 0; i < holeVerts.Length; i++){

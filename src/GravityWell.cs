@@ -49,7 +49,7 @@ public class GravityWell : MonoBehaviour {
             //if within gravity well
             if (dist < radius) {
                 //get normalized vector
-                Vector2 direction = (Vector2) (transform.position - objs[i].transform.position).normalized;
+                Vector2 direction = (transform.position - objs[i].transform.position).normalized;
                 //calculate
                 float strength = objs[i].GetComponent<Rigidbody2D> ().gravityScale * Mathf.Pow (Mathf.Min (dist / seaLevel, 1), 2) * mass * massCoeff / (dist * dist);
                 Vector2 grav = direction * strength;

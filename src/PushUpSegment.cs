@@ -156,7 +156,7 @@ public class PushUpSegment : MonoBehaviour
 
 	public void WakeUpWithSound()
 	{
-		ball.GetComponent<PlayerFlickable>().ReenableBallWithSound();
+		ball.ReenableBallWithSound();
 		if (labLevel)
 		{
 			GetComponentInChildren<Light>().enabled = false;
