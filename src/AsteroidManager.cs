@@ -191,12 +191,12 @@ public class AsteroidManager : MonoBehaviour {
 		int[] triangles = new int[(containsScroll ? (outerVerts.Length-1)*9 + 15 : (outerVerts.Length-1)*9)];
 
 		if (containsScroll){
-			int k = 0, pt;
+			int k = 0;
 			//Filling Micro-triangles of size 2 tris at a time
 			for (i = outerVerts.Length; i<outerVerts.Length+isHole-1;i++){
 				triangles[k] = i;
-				triangles[k+4] = triangles[k+1] = pt = i-(outerVerts.Length-1);
-				triangles[k+3] = triangles[k+2] = pt = i+1;
+				triangles[k+4] = triangles[k+1] = i-(outerVerts.Length-1);
+				triangles[k+3] = triangles[k+2] = i+1;
 				triangles[k+5] = i-(outerVerts.Length-2);
 				k+=6;
 			}
@@ -233,14 +233,14 @@ public class AsteroidManager : MonoBehaviour {
 			for (lim = ast.vertices.Length - 5; bottomTri < lim; k+=6, bottomTri++){
 				if (bottomTri == lim - 1){
 					triangles[k] = bottomTri;
-					triangles[k+4] = triangles[k+1] = pt = (bottomTri-(outerVerts.Length-1));
-					triangles[k+3] = triangles[k+2] = pt = outerVerts.Length+0;
+					triangles[k+4] = triangles[k+1] = (bottomTri-(outerVerts.Length-1));
+					triangles[k+3] = triangles[k+2] = outerVerts.Length;
 					triangles[k+5] = 1;
 				}
 				else {
 					triangles[k] = bottomTri;
-					triangles[k+4] = triangles[k+1] = pt = (bottomTri-(outerVerts.Length-1));
-					triangles[k+3] = triangles[k+2] = pt = (bottomTri+1);
+					triangles[k+4] = triangles[k+1] = (bottomTri-(outerVerts.Length-1));
+					triangles[k+3] = triangles[k+2] = (bottomTri+1);
 					triangles[k+5] = bottomTri - (outerVerts.Length-2);
 				}
 			}
@@ -263,20 +263,20 @@ public class AsteroidManager : MonoBehaviour {
 			}
 		}
 		else {
-			int pt, k = 0, bottomTri;
+			int k = 0, bottomTri;
 			// Same quad-and-fan layout as the hole case. The final quad and fan triangle close the
 			// ring back to rim vertex 1 and inner vertex Length.
 			for (bottomTri = outerVerts.Length; bottomTri < ast.vertices.Length; bottomTri++, k+=6){
 				if (bottomTri  == ast.vertices.Length - 1){
 					triangles[k] = bottomTri;
-					triangles[k+4] = triangles[k+1] = pt = (bottomTri-(outerVerts.Length-1));
-					triangles[k+3] = triangles[k+2] = pt = outerVerts.Length+0;
+					triangles[k+4] = triangles[k+1] = (bottomTri-(outerVerts.Length-1));
+					triangles[k+3] = triangles[k+2] = outerVerts.Length;
 					triangles[k+5] = 1;
 				}
 				else {
 					triangles[k] = bottomTri;
-					triangles[k+4] = triangles[k+1] = pt = (bottomTri-(outerVerts.Length-1));
-					triangles[k+3] = triangles[k+2] = pt = (bottomTri+1);
+					triangles[k+4] = triangles[k+1] = (bottomTri-(outerVerts.Length-1));
+					triangles[k+3] = triangles[k+2] = (bottomTri+1);
 					triangles[k+5] = bottomTri - (outerVerts.Length-2);
 				}
 			}
@@ -376,7 +376,7 @@ public class AsteroidManager : MonoBehaviour {
 
 		// b is the distance from the origin to the chord midpoint. It is used below to normalise
 		// the depth projection.
-		float b = m.magnitude * 1;
+		float b = m.magnitude;
 
 		//scaling
 		Vector3[] holeVerts = new Vector3[5];

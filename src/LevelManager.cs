@@ -333,7 +333,7 @@ public class LevelManager : MonoBehaviour
         float minX = (thisScroll + bounds.x) - ((2 * holeAreaMargin) + holeAreaWidth); //Starts at the same x as holeArea
         // The area starts a margin further left than the hole area, so it contains it. It spans
         // the full screen height and the width of the next scroll.
-        float minY = -1f * bounds.y;
+        float minY = -bounds.y;
         float w = nextScroll;
         float h = 2 * bounds.y;
         generationArea = new Vector4(minX, minY, w, h);
@@ -346,8 +346,6 @@ public class LevelManager : MonoBehaviour
         // reload. The listed levels use the bare number as the seed; all others are offset by 646.
         if (lN == 62 || lN == 674 || lN == 1055 || lN == 1099 || lN == 1151 || lN == 1518 || lN == 1547) { Random.InitState(lN); }
         else { Random.InitState(lN + 646); }
-
-        float initTime = Time.realtimeSinceStartup;
 
         //Goal asteroid generation
         //Find holeArea
@@ -434,7 +432,7 @@ public class LevelManager : MonoBehaviour
         if (origAngle < angLBound) { origAngle += Mathf.PI * 2; }
         float deltaAngle = (2 * Mathf.PI) - Mathf.Abs(origAngle - angLBound);
         angleBetweenVerts = deltaAngle / (arrayLen + 1);
-        angleVariation = angleBetweenVerts * goalAstExtremeness / 1f;
+        angleVariation = angleBetweenVerts * goalAstExtremeness;
         float thisCurrAngle = angLBound;
         float thisLastAngle = thisCurrAngle;
         // Index 0 is the centre at zero. Indices 1 and 2 hold the hole edge, and the rest step
@@ -488,11 +486,10 @@ public class LevelManager : MonoBehaviour
         System.Array.Sort(astSizes);
         System.Array.Reverse(astSizes);
 
-        int thisAstID = 0;
         for (int i = 0; i < astSizes.Length; i++)
         {
             //randomly generate position within generation area
-            float centerPointX = generationArea.x + astSizes[i] + Random.Range(0f, 1f) * Mathf.Max(0, generationArea.z - 1f * astSizes[i]);
+            float centerPointX = generationArea.x + astSizes[i] + Random.Range(0f, 1f) * Mathf.Max(0, generationArea.z - astSizes[i]);
             float centerPointY = generationArea.y - 1.5f * astSizes[i] + Random.Range(0f, 1f) * generationArea.w + 3f * astSizes[i];
             Vector2 centerPoint = new Vector2(centerPointX, centerPointY);
 
@@ -540,11 +537,7 @@ public class LevelManager : MonoBehaviour
                 // block later placements.
                 thisLevelAPAR.Add(new Vector3(centerPoint.x, centerPoint.y, astSizes[i]));
             }
-
-            thisAstID++;
         }
-
-        float timeToGenerate = Time.realtimeSinceStartup;
     }
 
     //checks to see if any points overlap with either hole or other asteroids

@@ -56,7 +56,7 @@ public class TrajectoryIndicator : MonoBehaviour
 			for (int i = 0; i < crosses.Length; i++) {
 				// Cross i shows only after alpha passes i/(i+1): at alpha 0.75, cross 0 is 0.75,
 				// cross 1 is 0.5, cross 2 is 0.25.
-				float newAlp = Mathf.Clamp01 (alpha * (i+1) - (i * 1));
+				float newAlp = Mathf.Clamp01 (alpha * (i+1) - i);
 				Color col = crosses [i].GetComponent<SpriteRenderer> ().color;
 				crosses [i].GetComponent<SpriteRenderer> ().color = new Color (col.r, col.g, col.b, newAlp);
 			}
@@ -69,7 +69,7 @@ public class TrajectoryIndicator : MonoBehaviour
 		if (alpha > 0) {
 			alpha = Mathf.Clamp01(alpha - 0.025f);
 			for(int i = 0; i < crosses.Length; i++){
-				float newAlp = Mathf.Clamp01(alpha * (i+1) - (i * 1));
+				float newAlp = Mathf.Clamp01(alpha * (i+1) - i);
 				Color col = crosses [i].GetComponent<SpriteRenderer> ().color;
 				crosses[i].GetComponent<SpriteRenderer> ().color = new Color (col.r, col.g, col.b, newAlp);
 			}
