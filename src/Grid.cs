@@ -42,10 +42,10 @@ public class Grid : MonoBehaviour {
 
         // Bounds of the outer ring (x -3.8..4, y -2.9..4) map it onto UV 0..1. The shrunken inner
         // ring stays inside those bounds.
-        float xSize = 4, minX = -3.8f;
-        float ySize = 4f, minY = -2.9f;
+        float maxX = 4, minX = -3.8f;
+        float maxY = 4f, minY = -2.9f;
         for (int i = 0; i < vertices.Length; i++) {
-            uvs[i] = new Vector2 ((vertices[i].x - minX) / (xSize - minX), (vertices[i].y - minY) / (ySize - minY));
+            uvs[i] = new Vector2 ((vertices[i].x - minX) / (maxX - minX), (vertices[i].y - minY) / (maxY - minY));
             tangents[i] = tangent;
         }
 

@@ -803,16 +803,16 @@ public class LevelManager : MonoBehaviour
         int holeJWobble = (int)(goalAstX * 0.2f);
 
         //Generating non-shit j value
-        float derp = 0;
-        while (derp < holeJMag || derp > lowerBound3)
+        float holeJ = 0;
+        while (holeJ < holeJMag || holeJ > lowerBound3)
         {
-            if (goalAstX + 3 * holeJWobble < holeJMag) { derp = holeJMag + Mathf.Abs(normalCurve.Evaluate(Random.Range(0f, 1f))) * holeJWobble; }
-            else if (goalAstX - 3 * holeJWobble > lowerBound3) { derp = lowerBound3 - Mathf.Abs(normalCurve.Evaluate(Random.Range(0f, 1f))) * holeJWobble; }
-            else { derp = goalAstX + normalCurve.Evaluate(Random.Range(0f, 1f)) * holeJWobble; }
+            if (goalAstX + 3 * holeJWobble < holeJMag) { holeJ = holeJMag + Mathf.Abs(normalCurve.Evaluate(Random.Range(0f, 1f))) * holeJWobble; }
+            else if (goalAstX - 3 * holeJWobble > lowerBound3) { holeJ = lowerBound3 - Mathf.Abs(normalCurve.Evaluate(Random.Range(0f, 1f))) * holeJWobble; }
+            else { holeJ = goalAstX + normalCurve.Evaluate(Random.Range(0f, 1f)) * holeJWobble; }
         }
 
         int negPos = (Random.Range(0, 2) * 2) - 1;
-        Vector2 mHolePtA = new Vector2(Mathf.Cos(stdAngle + negPos * guessHolePtAngle / 2) * derp, Mathf.Sin(stdAngle + negPos * guessHolePtAngle / 2) * derp);
+        Vector2 mHolePtA = new Vector2(Mathf.Cos(stdAngle + negPos * guessHolePtAngle / 2) * holeJ, Mathf.Sin(stdAngle + negPos * guessHolePtAngle / 2) * holeJ);
         Vector2 hPtA = 2 * (goalHolePos - goalPos) - mHolePtA;
         Vector2 hPtB;
         if (negPos < 0)
@@ -825,7 +825,7 @@ public class LevelManager : MonoBehaviour
             hPtA = mHolePtA;
         }
 
-        int yeah = origVerts - 2;
+        int arrayLen = origVerts - 2;
 
         //find angle bounds
         float angOrigA = Vector2.Angle(Vector2.up, hPtA);
@@ -833,7 +833,7 @@ public class LevelManager : MonoBehaviour
 
         if (angOrigA < angLBound) { angOrigA += (Mathf.PI * 2); }
         float delAng = (Mathf.PI * 2) - Mathf.Abs(angOrigA - angLBound);
-        stdAngleBetVerts = delAng / (yeah + 1);
+        stdAngleBetVerts = delAng / (arrayLen + 1);
         angleVariation = stdAngleBetVerts * 0.45f;
 
         float thisCurrAngle = angLBound;
@@ -842,8 +842,8 @@ public class LevelManager : MonoBehaviour
         List<Vector2> currVerts = new List<Vector2>();
         currVerts.Add(hPtA);
         currVerts.Add(hPtB);
-        //generate yeah amount of verticies
-        for (int i = 0; i < yeah; i++)
+        //generate arrayLen amount of verticies
+        for (int i = 0; i < arrayLen; i++)
         {
             float generatedAngle = thisLastAngle - stdAngleBetVerts + (Random.Range(0f, 1f) * 2f - 0.5f) * angleVariation;
             thisLastAngle -= stdAngleBetVerts;
@@ -926,9 +926,9 @@ public class LevelManager : MonoBehaviour
 
 
 
-                    float derp1B = sizes[i] * 0.25f;
-                    float derp2B = sizes[i] * 0.3f;
-                    float holeJWobbleB = sizes[i] * 2;
+                    float radSpreadB = sizes[i] * 0.25f;
+                    float radLowerB = sizes[i] * 0.3f;
+                    float radUpperB = sizes[i] * 2;
 
                     stdAngle = 0;
 
@@ -943,9 +943,9 @@ public class LevelManager : MonoBehaviour
 
                         float generatedRad = 0;
                         //do a series of constrictions on bounds
-                        while (generatedRad < derp2B || generatedRad > holeJWobbleB)
+                        while (generatedRad < radLowerB || generatedRad > radUpperB)
                         {
-                            generatedRad = sizes[i] + normalCurve.Evaluate(Random.Range(0f, 1f)) * derp1B;
+                            generatedRad = sizes[i] + normalCurve.Evaluate(Random.Range(0f, 1f)) * radSpreadB;
                         }
 
                         verticiesB.Add(new Vector2(Mathf.Cos(generatedAngle) * generatedRad, Mathf.Sin(generatedAngle) * generatedRad));
